@@ -97,14 +97,9 @@ namespace Shooting_Range
         /// all of your content.
         /// </summary>
         #endregion
-        protected override void LoadGraphicsContent(bool loadAllContent)
+        protected override void LoadContent()
         {
-            // Only the full-load pass loads content; a device reset that passes false loads
-            // nothing here.
-            if (loadAllContent)
-            {
-                gameFunctions.LoadGraphicsContent();
-            }
+            gameFunctions.LoadGraphicsContent();
         }
         ////////////////////////////////////////////////////////////////
         // Name: UnloadGraphicsContent
@@ -118,14 +113,11 @@ namespace Shooting_Range
         /// all content.
         /// </summary>
         #endregion
-        protected override void UnloadGraphicsContent(bool unloadAllContent)
+        protected override void UnloadContent()
         {
-            if (unloadAllContent)
-            {
-                // Content is unloaded before sound shuts down, and only on the full unload pass.
-                gameFunctions.Graphics.Content.Unload();
-                gameFunctions.Sounds.Shutdown();
-            }
+            // Content is unloaded before sound shuts down.
+            gameFunctions.Graphics.Content.Unload();
+            gameFunctions.Sounds.Shutdown();
         }
         ////////////////////////////////////////////////////////////////
         // Name: Update

@@ -298,7 +298,7 @@ namespace Shooting_Range
             TargetEventList.Add(new TargetsArcEvent(targets, Sounds, GameStats));
 
             // make the game timer display
-            Text timer = new Text("0.000", GameFont, Color.Yellow, new Vector2(350, 5), new Vector2(1.5f, 1.5f));
+            Text timer = new Text("0.000", GameFont, Color.Yellow, new Vector2(350, 5), new Vector2(1.5f, 1.5f), false);
             Graphics.AddText(timer);
 
             // make the random disk target that changes with each round
@@ -318,7 +318,7 @@ namespace Shooting_Range
             Graphics.AddViewObject(randomDisplayDisk);
             
             // make the random disk text
-            Text randomText = new Text("Shoot this target:", GameFont, Color.GreenYellow, new Vector2(200, 280), Vector2.One);
+            Text randomText = new Text("Shoot this target:", GameFont, Color.GreenYellow, new Vector2(200, 280), Vector2.One, false);
             Graphics.AddText(randomText);
 
             // make the random disk logic and add to list
@@ -365,7 +365,7 @@ namespace Shooting_Range
             colorTargets.Add(tobject);
 
             // make the color target instructions text
-            Text orderText = new Text("Hit the targets in order", GameFont, Color.GreenYellow, new Vector2(220, 280), Vector2.One);
+            Text orderText = new Text("Hit the targets in order", GameFont, Color.GreenYellow, new Vector2(220, 280), Vector2.One, false);
             Graphics.AddText(orderText);
 
             // make the color target logic and add to list
@@ -396,7 +396,7 @@ namespace Shooting_Range
                 }
 
             // make the grid target text
-            Text gridText = new Text("Hit all of this target:", GameFont, Color.GreenYellow, new Vector2(185, 280), Vector2.One);
+            Text gridText = new Text("Hit all of this target:", GameFont, Color.GreenYellow, new Vector2(185, 280), Vector2.One, false);
             Graphics.AddText(gridText);
 
             // make the grid target logic and add to list
@@ -419,7 +419,7 @@ namespace Shooting_Range
             }
 
             // make the switching target text
-            Text switchText = new Text("Follow the different one", GameFont, Color.GreenYellow, new Vector2(240, 280), Vector2.One);
+            Text switchText = new Text("Follow the different one", GameFont, Color.GreenYellow, new Vector2(240, 280), Vector2.One, false);
             Graphics.AddText(switchText);
 
             // make the switching target logic and add to list

@@ -33,6 +33,8 @@ namespace Shooting_Range
          // not available until the game initializes, so the Initialize methods below have to run
          // after that.
          m_Graphics        = new GraphicsDeviceManager( game );
+         m_Graphics.PreferredBackBufferWidth  = 800;
+         m_Graphics.PreferredBackBufferHeight = 600;
          m_Content         = new ContentManager( game.Services );
          m_WorldObjectList = new List<Object>();
          m_ViewObjectList  = new List<Object>();
@@ -54,11 +56,9 @@ namespace Shooting_Range
          // Needs the graphics device, so this cannot run before the device exists; it also turns
          // alpha blending on for the whole device, and later draws inherit that state unless they
          // reset it.
-         m_BulletRayEffect = new BasicEffect( m_Graphics.GraphicsDevice, null );
+         m_BulletRayEffect = new BasicEffect( m_Graphics.GraphicsDevice );
          m_BulletRayEffect.World = Matrix.Identity;
-         m_Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-         m_Graphics.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-         m_Graphics.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+         m_Graphics.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
       }
 
 
@@ -190,9 +190,9 @@ namespace Shooting_Range
 
       public void DrawSprites()
       {
-         // SaveStateMode.SaveState restores the render state after End, so the 3D blend and depth
-         // settings survive sprite drawing.
-         m_SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+         // EndSpriteBatch restores the 3D blend and depth settings after End, so they survive
+         // sprite drawing.
+         m_SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
          // write each active object
          for ( int spriteIndex = 0; spriteIndex < m_SpriteList.Count; spriteIndex++ )
          {
@@ -204,13 +204,13 @@ namespace Shooting_Range
 
             m_SpriteBatch.Draw(m_SpriteList[spriteIndex].Texture, m_SpriteList[spriteIndex].Rect, Color.White);
          }
-         m_SpriteBatch.End();
+         EndSpriteBatch();
       }
 
 
       public void DrawText()
       {
-         m_SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+         m_SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
          // write each active object
          for ( int textIndex = 0; textIndex < m_TextList.Count; textIndex++ )
          {
@@ -230,7 +230,7 @@ namespace Shooting_Range
                                     SpriteEffects.None,
                                     0.0f);
          }
-         m_SpriteBatch.End();
+         EndSpriteBatch();
       }
 
 
@@ -243,9 +243,6 @@ namespace Shooting_Range
          // update effect
          m_BulletRayEffect.View = view;
          m_BulletRayEffect.Projection = projection;
-
-         // begin
-         m_BulletRayEffect.Begin();
 
          // write each active object
          for ( int bulletIndex = 0; bulletIndex < m_BulletRayList.Count; bulletIndex++ )
@@ -269,7 +266,7 @@ namespace Shooting_Range
 
             foreach (EffectPass pass in m_BulletRayEffect.CurrentTechnique.Passes)
             {
-               pass.Begin();
+               pass.Apply();
 
                // Draws one line segment from the first two points in LinePoints; the array needs
                // at least two vertices.
@@ -277,14 +274,19 @@ namespace Shooting_Range
                   PrimitiveType.LineList,
                   m_BulletRayList[bulletIndex].LinePoints,
                   0,
-                  1 );
-
-               pass.End();
+                  1,
+                  VertexPosition.VertexDeclaration );
             }
          }
+      }
 
-         // end
-         m_BulletRayEffect.End();
+
+      private void EndSpriteBatch()
+      {
+         m_SpriteBatch.End();
+         // SpriteBatch leaves its own blend state and depth testing off; put back the 3D states.
+         m_Graphics.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
+         m_Graphics.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
       }
 
 

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Media;
 
 namespace Shooting_Range
 {
-#if WINDOWS || XBOX
+#if WINDOWS || XBOX || DESKTOPGL
    static class Program
    {
       /// The main entry point for the application.

@@ -9,7 +9,7 @@ namespace Shooting_Range
     /// Holds every sound effect once, keyed by a short name; callers pick sounds only by these
     /// keys.
     /// </summary>
-    class Sound
+    partial class Sound
     {
         private Dictionary<string, SoundEffect> m_SEs;
 
@@ -25,14 +25,6 @@ namespace Shooting_Range
             m_SEs["Death"] = contentManager.Load<SoundEffect>("Sounds/Death");
             m_SEs["Timer"] = contentManager.Load<SoundEffect>("Sounds/Timer");
             m_SEs["Success"] = contentManager.Load <SoundEffect>("Sounds/Timer_Success");
-        }
-
-        /// <summary>
-        /// An unknown name throws KeyNotFoundException from the dictionary.
-        /// </summary>
-        public void Play(string name)
-        {
-            m_SEs[name].Play();
         }
 
         public void Play(string name, float volume, float pitch, float pan)

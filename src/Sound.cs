@@ -6,7 +6,7 @@ namespace Shooting_Range
     /// Wraps the XACT audio engine, wave bank and sound bank. The fields are static, so each new
     /// instance reloads and replaces the banks for every instance.
     /// </summary>
-    class Sound
+    partial class Sound
     {
         static AudioEngine  m_Engine;
         static WaveBank     m_WaveBank;

@@ -9,7 +9,7 @@ namespace Shooting_Range.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Game.RunOneFrame();
+                run.Frame();
                 GameFunctions f = run.Functions;
 
                 Assert.Equal(GameState.MENU, f.State);

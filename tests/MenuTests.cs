@@ -65,7 +65,8 @@ namespace Shooting_Range.Tests
                 Assert.Equal(GameState.STATS, f.State);
                 Assert.True(f.StatsTitle.IsActive && f.StatsText.IsActive && f.StatsBackgroundSprite.IsActive);
                 Assert.Equal("Game Statistics", f.StatsTitle.TextString);
-                Assert.StartsWith("Score: ", f.StatsText.TextString);
+                Assert.StartsWith("Score: 0\n", f.StatsText.TextString);
+                Assert.EndsWith("Accuracy: 0%", f.StatsText.TextString);
                 Assert.True(f.MenuButton.IsActive && f.ExitButton.IsActive);
                 Assert.Equal(600 - f.ExitButton.ButtonSprite.Height - 10, f.ExitButton.ButtonSprite.PositionY);
                 Assert.True(f.MenuButton.ButtonSprite.PositionY < f.ExitButton.ButtonSprite.PositionY);

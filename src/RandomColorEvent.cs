@@ -122,9 +122,9 @@ namespace Shooting_Range
             m_Timer -= deltaTime;
             if (m_EndTime == TimeSpan.MinValue)
             {
-                // Milliseconds is padded on the right, so 5 ms shows as 500; after the round ends
+                // Milliseconds is padded on the left, so 5 ms shows as 005; after the round ends
                 // the text stays frozen.
-                string str = m_Timer.Seconds + ":" + m_Timer.Milliseconds.ToString().PadRight(3, '0');
+                string str = m_Timer.Seconds + ":" + m_Timer.Milliseconds.ToString().PadLeft(3, '0');
                 m_TimerText.TextString = str;
             }
 

@@ -259,7 +259,7 @@ namespace Shooting_Range
             if (m_EndTime == TimeSpan.MinValue)
             {
                 string timeString = m_Timer.Seconds + ":" +
-                    m_Timer.Milliseconds.ToString().PadRight(3, '0');
+                    m_Timer.Milliseconds.ToString().PadLeft(3, '0');
                 m_TimerText.TextString = timeString;
             }
 

@@ -82,6 +82,50 @@ namespace Shooting_Range.Tests
             Process.Start("xdotool", args).WaitForExit();
         }
 
+        /// <summary>
+        /// The active targets in the world, in the order the game tests them.
+        /// </summary>
+        public List<Object> Targets
+        {
+            get { return Functions.Graphics.WorldObjects.FindAll(o => o.IsActive && o.Type == ObjectType.TARGET); }
+        }
+
+        /// <summary>
+        /// The disk that shows a logic round's goal, drawn in view space.
+        /// </summary>
+        public Object Goal
+        {
+            get
+            {
+                List<Object> view = (List<Object>)typeof(GraphicsManager)
+                    .GetField("m_ViewObjectList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Functions.Graphics);
+                return view.Find(o => o.IsActive && o.Type == ObjectType.TARGET);
+            }
+        }
+
+        /// <summary>
+        /// Aims, as the mouse does, so that the bullet meets the target's centre where the target
+        /// will be, fires as a click does, and steps until the bullet is gone or the game ended.
+        /// </summary>
+        public Object Shoot(Object target)
+        {
+            Vector3 barrel = Functions.GunBarrelPosition;
+            int steps = (int)Math.Ceiling((target.Position - barrel).Length() / 100 - 1);
+            Vector3 aim = target.Position + steps * target.PhysicsData.VelocityDirection;
+            // The look-at point lies on the plane z = 0, on the line from the barrel through the aim.
+            return ShootAt(barrel + (aim - barrel) * (barrel.Z / (barrel.Z - aim.Z)));
+        }
+
+        public Object ShootAt(Vector3 lookAt)
+        {
+            Functions.Graphics.CameraData.LookAtPosition = lookAt;
+            Object bullet = Functions.BulletList[Functions.BulletIndex];
+            Functions.SpawnBullet();
+            while (bullet.IsActive && Functions.State == GameState.GAME)
+                Step();
+            return bullet;
+        }
+
         public void Step(int frames = 1)
         {
             for (int i = 0; i < frames; i++)

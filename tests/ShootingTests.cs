@@ -53,21 +53,14 @@ namespace Shooting_Range.Tests
             {
                 GameFunctions f = run.Functions;
                 f.OnClickTarget();
-                Object target = null;
-                while (target == null)
-                {
+                while (run.Targets.Count == 0)
                     run.Step();
-                    target = f.Graphics.WorldObjects.Find(o => o.IsActive && o.Type == ObjectType.TARGET);
-                }
+                Object target = run.Targets[0];
 
-                // Aim where the target will be when the bullet reaches its plane, k steps on.
-                int k = (int)Math.Ceiling((target.Position - f.GunBarrelPosition).Length() / 100 - 1);
-                f.Graphics.CameraData.LookAtPosition = target.Position + k * target.PhysicsData.VelocityDirection;
-                f.SpawnBullet();
-                run.Step(k);
+                Object bullet = run.Shoot(target);
 
                 Assert.False(target.IsActive);
-                Assert.False(f.BulletList[0].IsActive);
+                Assert.True(bullet.PositionZ > -100);
                 Assert.Equal(1, f.GameStats.TargetsHit);
                 Assert.Equal(0, f.GameStats.TargetsMissed);
             }

@@ -20,21 +20,13 @@ namespace Shooting_Range.Tests
                 {
                     if (rounds.Count == f.Round)
                         rounds.Add(f.CurrentEvent);
-                    Object target = f.Graphics.WorldObjects.Find(o => o.IsActive && o.Type == ObjectType.TARGET);
-                    if (frame % 20 != 0 || target == null)
+                    if (frame % 20 != 0 || run.Targets.Count == 0)
                     {
                         run.Step();
                         continue;
                     }
-                    int k = (int)Math.Ceiling((target.Position - f.GunBarrelPosition).Length() / 100 - 1);
-                    f.Graphics.CameraData.LookAtPosition = target.Position + k * target.PhysicsData.VelocityDirection;
-                    if (shots % 3 == 2)
-                        f.Graphics.CameraData.LookAtPosition = new Vector3(400, 400, 0);
-                    Object bullet = f.BulletList[f.BulletIndex];
-                    f.SpawnBullet();
-                    shots++;
-                    while (bullet.IsActive && f.State == GameState.GAME)
-                        run.Step();
+                    // Every third shot goes wide on purpose.
+                    Object bullet = shots++ % 3 == 2 ? run.ShootAt(new Vector3(400, 400, 0)) : run.Shoot(run.Targets[0]);
                     if (!bullet.IsActive)
                     {
                         if (bullet.PositionZ < -100) misses++; else hits++;

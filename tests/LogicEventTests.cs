@@ -29,6 +29,23 @@ namespace Shooting_Range.Tests
             return bullet;
         }
 
+        /// <summary>
+        /// One round of each kind: the three match rounds, the two ordered rounds, the grid round,
+        /// and last the switching round on the given disks.
+        /// </summary>
+        static IEvent[] Rounds(GameFunctions f, Statistics stats, Text text, Text timer, List<Object> swapping)
+        {
+            Dictionary<string, Model> models = f.ModelDictionary;
+            return new IEvent[] {
+                new RandomColorEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
+                new RandomNumberEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
+                new RandomLetterEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
+                new OrderedNumbersEvent(Targets(5), models, text, timer, f.Sounds, stats),
+                new OrderedLettersEvent(Targets(5), models, text, timer, f.Sounds, stats),
+                new GridTargetEvent(Targets(21), models, Targets(1)[0], text, timer, f.Sounds, stats),
+                new SwitchingEvent(swapping, models, text, timer, f.Sounds, stats) };
+        }
+
         static void Run(IEvent round, int steps)
         {
             for (int i = 0; i < steps; i++)
@@ -40,20 +57,11 @@ namespace Shooting_Range.Tests
         {
             using (GameRun run = new GameRun())
             {
-                GameFunctions f = run.Functions;
-                Dictionary<string, Model> models = f.ModelDictionary;
                 Statistics stats = new Statistics();
                 Text text = new Text("", null);
                 Text timer = new Text("", null);
                 List<Object> swapping = Targets(3);
-                IEvent[] rounds = {
-                    new RandomColorEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
-                    new RandomNumberEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
-                    new RandomLetterEvent(Targets(1)[0], Targets(1)[0], models, text, timer, f.Sounds, stats),
-                    new OrderedNumbersEvent(Targets(5), models, text, timer, f.Sounds, stats),
-                    new OrderedLettersEvent(Targets(5), models, text, timer, f.Sounds, stats),
-                    new GridTargetEvent(Targets(21), models, Targets(1)[0], text, timer, f.Sounds, stats),
-                    new SwitchingEvent(swapping, models, text, timer, f.Sounds, stats) };
+                IEvent[] rounds = Rounds(run.Functions, stats, text, timer, swapping);
 
                 foreach (IEvent round in rounds)
                 {
@@ -82,19 +90,10 @@ namespace Shooting_Range.Tests
         {
             using (GameRun run = new GameRun())
             {
-                GameFunctions f = run.Functions;
-                Dictionary<string, Model> models = f.ModelDictionary;
-                Statistics stats = new Statistics();
                 Text text = new Text("", null);
-                IEvent[] rounds = {
-                    new RandomColorEvent(Targets(1)[0], Targets(1)[0], models, text, text, f.Sounds, stats),
-                    new RandomNumberEvent(Targets(1)[0], Targets(1)[0], models, text, text, f.Sounds, stats),
-                    new RandomLetterEvent(Targets(1)[0], Targets(1)[0], models, text, text, f.Sounds, stats),
-                    new OrderedNumbersEvent(Targets(5), models, text, text, f.Sounds, stats),
-                    new OrderedLettersEvent(Targets(5), models, text, text, f.Sounds, stats),
-                    new GridTargetEvent(Targets(21), models, Targets(1)[0], text, text, f.Sounds, stats) };
+                IEvent[] rounds = Rounds(run.Functions, new Statistics(), text, text, Targets(3));
 
-                foreach (IEvent round in rounds)
+                foreach (IEvent round in rounds[..6])
                 {
                     round.Init(0);
                     Assert.Equal(new TimeSpan(0, 0, 8), round.Timer);
@@ -103,9 +102,8 @@ namespace Shooting_Range.Tests
                     round.Init(41);
                     Assert.Equal(new TimeSpan(0, 0, 6), round.Timer);
                 }
-                IEvent switching = new SwitchingEvent(Targets(3), models, text, text, f.Sounds, stats);
-                switching.Init(10);
-                Assert.Equal(new TimeSpan(0, 0, 8), switching.Timer);
+                rounds[6].Init(10);
+                Assert.Equal(new TimeSpan(0, 0, 8), rounds[6].Timer);
             }
         }
 

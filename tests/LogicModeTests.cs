@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Shooting_Range.Tests
@@ -47,6 +46,18 @@ namespace Shooting_Range.Tests
             Assert.True(f.CurrentEvent.IsActive);
         }
 
+        /// <summary>
+        /// A passed round ends two seconds on and the game goes on to the next.
+        /// </summary>
+        static void PassesToTheNextRound(GameRun run)
+        {
+            GameFunctions f = run.Functions;
+            Assert.False(f.CurrentEvent.IsActive || f.CurrentEvent.Fail());
+            run.Step(125);
+            Assert.Equal(1, f.Round);
+            Assert.Equal(1, f.GameStats.RoundsPassed);
+        }
+
         [Fact]
         public void AMatchRoundPassesOnTheGoalAndTheGameEndsWhenARoundTimesOut()
         {
@@ -72,13 +83,10 @@ namespace Shooting_Range.Tests
                     run.Step();
                 run.Shoot(disk);
                 Assert.Equal(1, f.GameStats.TargetsHit);
-                Assert.False(f.CurrentEvent.IsActive || disk.IsActive || goal.IsActive);
+                Assert.False(disk.IsActive || goal.IsActive);
                 TimeSpan left = f.GameStats.LeftoverTime;
                 Assert.Equal(f.CurrentEvent.Timer + Step, left);
-
-                run.Step(125);
-                Assert.Equal(1, f.Round);
-                Assert.Equal(1, f.GameStats.RoundsPassed);
+                PassesToTheNextRound(run);
                 while (f.State == GameState.GAME)
                     run.Step();
 
@@ -121,9 +129,7 @@ namespace Shooting_Range.Tests
 
                 Assert.Equal(5, f.GameStats.TargetsHit);
                 Assert.True(f.GameStats.LeftoverTime > TimeSpan.Zero);
-                Assert.False(f.CurrentEvent.IsActive || f.CurrentEvent.Fail());
-                run.Step(125);
-                Assert.Equal(1, f.GameStats.RoundsPassed);
+                PassesToTheNextRound(run);
             }
         }
 
@@ -144,9 +150,7 @@ namespace Shooting_Range.Tests
                     run.Shoot(copy);
 
                 Assert.Equal(3, f.GameStats.TargetsHit);
-                Assert.False(f.CurrentEvent.IsActive || f.CurrentEvent.Fail());
-                run.Step(125);
-                Assert.Equal(1, f.GameStats.RoundsPassed);
+                PassesToTheNextRound(run);
             }
         }
 
@@ -181,9 +185,7 @@ namespace Shooting_Range.Tests
                 run.Shoot(odd);
                 Assert.Same(oddModel, odd.ModelData);
                 Assert.Equal(1, f.GameStats.TargetsHit);
-                Assert.False(f.CurrentEvent.IsActive || f.CurrentEvent.Fail());
-                run.Step(125);
-                Assert.Equal(1, f.GameStats.RoundsPassed);
+                PassesToTheNextRound(run);
             }
         }
     }

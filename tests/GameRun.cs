@@ -71,6 +71,12 @@ namespace Shooting_Range.Tests
             Xdotool("mouseup 1");
         }
 
+        /// <summary>Clicks the middle of a button, as a player does.</summary>
+        public void Click(Button button)
+        {
+            Click(button.ButtonSprite.PositionX, button.ButtonSprite.PositionY);
+        }
+
         public void Hover(int x, int y)
         {
             Mouse.SetPosition(x, y);

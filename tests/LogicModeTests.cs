@@ -64,7 +64,7 @@ namespace Shooting_Range.Tests
             using (GameRun run = new GameRun())
             {
                 GameFunctions f = run.Functions;
-                run.Click(f.LogicButton.ButtonSprite.PositionX, f.LogicButton.ButtonSprite.PositionY);
+                run.Click(f.LogicButton);
                 Assert.Equal(GameType.LOGIC, f.GameMode);
                 // The first model shown must not be the goal, so that a wrong shot leaves it time.
                 do
@@ -170,7 +170,6 @@ namespace Shooting_Range.Tests
                 Assert.All(disks, d => Assert.Same(f.ModelDictionary["WhiteDisk"], d.ModelData));
                 TimeSpan timer = f.CurrentEvent.Timer;
                 List<Vector3> places = disks.ConvertAll(d => d.Position);
-                Object bullet = f.BulletList[f.BulletIndex];
                 f.Graphics.CameraData.LookAtPosition = odd.Position;
                 f.SpawnBullet();
                 run.Step(10);

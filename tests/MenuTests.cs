@@ -36,13 +36,13 @@ namespace Shooting_Range.Tests
                 GameFunctions f = run.Functions;
                 int exitY = f.ExitButton.ButtonSprite.PositionY;
 
-                run.Click(f.CreditsButton.ButtonSprite.PositionX, f.CreditsButton.ButtonSprite.PositionY);
+                run.Click(f.CreditsButton);
                 Assert.Equal(GameState.CREDITS, f.State);
                 Assert.True(f.CreditsText.IsActive && f.StatsBackgroundSprite.IsActive && f.MenuButton.IsActive);
                 Assert.False(f.TitlePageSprite.IsActive || f.CreditsButton.IsActive || f.ExitButton.IsActive);
                 Assert.Equal(800 - f.MenuButton.ButtonSprite.Width / 2 - 20, f.MenuButton.ButtonSprite.PositionX);
 
-                run.Click(f.MenuButton.ButtonSprite.PositionX, f.MenuButton.ButtonSprite.PositionY);
+                run.Click(f.MenuButton);
                 Assert.Equal(GameState.MENU, f.State);
                 Assert.False(f.CreditsText.IsActive || f.MenuButton.IsActive);
                 Assert.True(f.TitlePageSprite.IsActive && f.TargetButton.IsActive && f.CreditsButton.IsActive);
@@ -58,7 +58,7 @@ namespace Shooting_Range.Tests
                 GameFunctions f = run.Functions;
                 int exitY = f.ExitButton.ButtonSprite.PositionY;
 
-                run.Click(f.TargetButton.ButtonSprite.PositionX, f.TargetButton.ButtonSprite.PositionY);
+                run.Click(f.TargetButton);
                 Assert.Equal(GameState.GAME, f.State);
 
                 run.Press(Keys.Escape);
@@ -76,7 +76,7 @@ namespace Shooting_Range.Tests
                 Assert.False(f.StatsText.IsActive || f.MenuButton.IsActive);
                 Assert.Equal(exitY, f.ExitButton.ButtonSprite.PositionY);
 
-                run.Click(f.CreditsButton.ButtonSprite.PositionX, f.CreditsButton.ButtonSprite.PositionY);
+                run.Click(f.CreditsButton);
                 run.Press(Keys.Escape);
                 Assert.Equal(GameState.MENU, f.State);
                 Assert.False(f.CreditsText.IsActive);
@@ -97,7 +97,7 @@ namespace Shooting_Range.Tests
             {
                 bool exiting = false;
                 run.Game.Exiting += (sender, args) => exiting = true;
-                run.Click(run.Functions.ExitButton.ButtonSprite.PositionX, run.Functions.ExitButton.ButtonSprite.PositionY);
+                run.Click(run.Functions.ExitButton);
                 Assert.True(exiting);
             }
         }

@@ -12,7 +12,7 @@ namespace Shooting_Range.Tests
             using (GameRun run = new GameRun())
             {
                 GameFunctions f = run.Functions;
-                run.Click(f.TargetButton.ButtonSprite.PositionX, f.TargetButton.ButtonSprite.PositionY);
+                run.Click(f.TargetButton);
                 Assert.Equal(GameState.GAME, f.State);
                 Vector3 lookAt = f.Graphics.CameraData.LookAtPosition;
 

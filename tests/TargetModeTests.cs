@@ -13,7 +13,7 @@ namespace Shooting_Range.Tests
             using (GameRun run = new GameRun())
             {
                 GameFunctions f = run.Functions;
-                run.Click(f.TargetButton.ButtonSprite.PositionX, f.TargetButton.ButtonSprite.PositionY);
+                run.Click(f.TargetButton);
                 List<IEvent> rounds = new List<IEvent>();
                 int shots = 0, hits = 0, misses = 0;
                 for (int frame = 0; f.State == GameState.GAME && frame < 3000; frame++)

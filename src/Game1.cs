@@ -36,6 +36,7 @@ namespace Shooting_Range
         /// </summary>
         public KeyboardState previousKeyboardState;
         public MouseState previousMouseState;
+        GamePadState previousGamePadState;
         #endregion
 
         #region Constructors/Destructor(Game1, ~Game1)
@@ -75,9 +76,10 @@ namespace Shooting_Range
             
             // Get States 
             previousMouseState = Mouse.GetState();
-            // Seeding both states here means the first Update sees no edge and no mouse delta from
+            // Seeding the states here means the first Update sees no edge and no mouse delta from
             // a stale default state.
             previousKeyboardState = Keyboard.GetState();
+            previousGamePadState = GamePad.GetState(PlayerIndex.One);
 
             // Runs before base.Initialize, so game state is ready before the framework initializes
             // components and loads content.
@@ -142,6 +144,7 @@ namespace Shooting_Range
             // still compares against last frame's mouse.
             previousKeyboardState = Keyboard.GetState();
             previousMouseState = Mouse.GetState();
+            previousGamePadState = GamePad.GetState(PlayerIndex.One);
             base.Update(gameTime);
         }
 
@@ -161,12 +164,12 @@ namespace Shooting_Range
         {
             KeyboardState keyboardState = Keyboard.GetState();
             MouseState mouseState = Mouse.GetState();
+            GamePadState gamePadState = GamePad.GetState(PlayerIndex.One);
 
-            // Escape fires on the key-down edge only, so holding it does not step back through
-            // several screens; the gamepad Back button has no edge check and acts every frame it
-            // is held.
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back ==
-                ButtonState.Pressed || (previousKeyboardState.IsKeyUp(Keys.Escape) && keyboardState.IsKeyDown(Keys.Escape)) )
+            // Escape and the gamepad Back button fire on the press edge only, so holding either
+            // does not step back through several screens.
+            if ((previousGamePadState.Buttons.Back == ButtonState.Released && gamePadState.Buttons.Back ==
+                ButtonState.Pressed) || (previousKeyboardState.IsKeyUp(Keys.Escape) && keyboardState.IsKeyDown(Keys.Escape)) )
             {
                 // Escape steps back one screen: game to stats, stats or credits to menu, and exits
                 // only from the menu.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
@@ -57,6 +58,28 @@ namespace Shooting_Range.Tests
             keys.Add(key);
             Frame();
             keys.Remove(key);
+        }
+
+        delegate int AttachVirtual(int type, int axes, int buttons, int hats);
+        delegate IntPtr OpenJoystick(int index);
+        delegate int SetVirtualButton(IntPtr joystick, int button, byte value);
+
+        /// <summary>
+        /// Holds a gamepad's Back button for some frames: SDL's virtual game controller, plugged
+        /// into the SDL library that MonoGame loaded.
+        /// </summary>
+        public void HoldBack(int frames)
+        {
+            IntPtr sdl = (IntPtr)typeof(Game).Assembly.GetType("Sdl").GetField("NativeLibrary", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            T Export<T>(string name) => Marshal.GetDelegateForFunctionPointer<T>(NativeLibrary.GetExport(sdl, name));
+            // A game controller with SDL's 6 axes and 15 buttons; button 4 is Back.
+            IntPtr pad = Export<OpenJoystick>("SDL_JoystickOpen")(Export<AttachVirtual>("SDL_JoystickAttachVirtual")(1, 6, 15, 0));
+            Frame();
+            Export<SetVirtualButton>("SDL_JoystickSetVirtualButton")(pad, 4, 1);
+            for (int i = 0; i < frames; i++)
+                Frame();
+            Export<SetVirtualButton>("SDL_JoystickSetVirtualButton")(pad, 4, 0);
+            Frame();
         }
 
         /// <summary>

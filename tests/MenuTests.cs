@@ -80,6 +80,11 @@ namespace Shooting_Range.Tests
                 run.Press(Keys.Escape);
                 Assert.Equal(GameState.MENU, f.State);
                 Assert.False(f.CreditsText.IsActive);
+
+                // The gamepad's Back button steps back once however many frames it is held.
+                run.Click(f.TargetButton);
+                run.HoldBack(5);
+                Assert.Equal(GameState.STATS, f.State);
             }
         }
 

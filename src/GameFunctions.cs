@@ -596,7 +596,7 @@ namespace Shooting_Range
                 FailTimer -= deltaTime;
 
             // check to see if the currently active event has finished showing the wrong answer
-            if (CurrentEvent.IsActive && FailTimer != TimeSpan.MinValue && FailTimer < new TimeSpan(0, 0, 0))
+            if (CurrentEvent.IsActive && FailTimer != TimeSpan.MinValue && FailTimer < TimeSpan.Zero)
             {
                 // shut down the last round
                 CurrentEvent.ResetFail();

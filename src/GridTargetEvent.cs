@@ -45,10 +45,10 @@ namespace Shooting_Range
         public void Init(int round)
         {
             // Round 1 is subtracted by 0.05, round2 (0.1), round3 (0.15), subs from the 8... both around difficulty
-            m_Timer = new System.TimeSpan(0, 0, 8) - new System.TimeSpan(0, 0, 0, 0, 50 * round); 
-            if (m_Timer.Seconds < 6) { m_Timer = new System.TimeSpan(0, 0, 6); } // stop including time subtraction at 6 seconds
+            m_Timer = new TimeSpan(0, 0, 8) - new TimeSpan(0, 0, 0, 0, 50 * round); 
+            if (m_Timer.Seconds < 6) { m_Timer = new TimeSpan(0, 0, 6); } // stop including time subtraction at 6 seconds
             m_PreviousTimer = m_Timer;
-            m_InstructionsTimer = m_Timer - new System.TimeSpan(0, 0, 3); // 3 seconds subs from init time
+            m_InstructionsTimer = m_Timer - new TimeSpan(0, 0, 3); // 3 seconds subs from init time
             m_TimerText.IsActive = false;
             m_Instructions.IsActive = true;
             m_InstructionsFlag = true;
@@ -143,7 +143,7 @@ namespace Shooting_Range
             {
                 // The end time is set here, so the timeout check below cannot also fire in the
                 // same frame.
-                m_EndTime = m_Timer - new System.TimeSpan(0, 0, 2);
+                m_EndTime = m_Timer - new TimeSpan(0, 0, 2);
                 m_Count--; // so it does not continually loop into this block, causing problems with endTime
                 m_IsActive = false;
                 m_Stats.LeftoverTime += m_Timer;
@@ -151,7 +151,7 @@ namespace Shooting_Range
             }
 
             // If we are presenting on instructions screen, then ignore this, wait until after it has passed
-            if (m_Timer < new TimeSpan(0,0,0) && m_EndTime == TimeSpan.MinValue) // if time.. aka timer... has ran out
+            if (m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue) // if time.. aka timer... has ran out
             {
                 m_Fail = true;
                 m_IsActive = false;

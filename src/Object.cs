@@ -22,7 +22,7 @@ namespace Shooting_Range
         {
             m_ObjectType = type;
             m_Model = model;
-            m_Scale = new Vector3(1.0f, 1.0f, 1.0f);
+            m_Scale = Vector3.One;
             m_RotationXYZ = Vector3.Zero;
             m_Position = Vector3.Zero;
             m_PhysicsData = new Physics(Vector3.Zero, 0.0f);

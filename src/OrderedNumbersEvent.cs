@@ -43,11 +43,11 @@ namespace Shooting_Range
         public void Init(int round)
         {
             // Round 1 is subtracted by 0.05, round2 (0.1), round3 (0.15), subs from the 8... both around difficulty
-            m_Timer = new System.TimeSpan(0, 0, 8) - new System.TimeSpan(0, 0, 0, 0, 50 * round); 
+            m_Timer = new TimeSpan(0, 0, 8) - new TimeSpan(0, 0, 0, 0, 50 * round); 
             // Round 40 reaches the 6-second floor; later rounds stay at 6 seconds.
-            if (m_Timer.Seconds < 6) { m_Timer = new System.TimeSpan(0, 0, 6); } // stop including time subtraction at 6 seconds
+            if (m_Timer.Seconds < 6) { m_Timer = new TimeSpan(0, 0, 6); } // stop including time subtraction at 6 seconds
             m_PreviousTimer = m_Timer; 
-            m_InstructionsTimer = m_Timer - new System.TimeSpan(0, 0, 3); // 3 seconds subs from init time
+            m_InstructionsTimer = m_Timer - new TimeSpan(0, 0, 3); // 3 seconds subs from init time
             m_End = false;
             m_Fail = false;
             m_InstructionsFlag = true;
@@ -109,7 +109,7 @@ namespace Shooting_Range
             // the stage where instructions should be viewed then allow completion, by comparing the current timer with the timeout
 
             // If we are presenting on instructions screen, then ignore this, wait until after it has passed
-            if (m_Timer < new TimeSpan(0, 0, 0) && m_EndTime == TimeSpan.MinValue) 
+            if (m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue) 
             {
                 m_Fail = true;
                 m_IsActive = false;
@@ -170,7 +170,7 @@ namespace Shooting_Range
                 // Leftover time is added only on a clean finish of all five disks.
                 m_Stats.LeftoverTime += m_Timer;
                 m_IsActive = false;
-                m_EndTime = m_Timer - new System.TimeSpan(0, 0, 2);
+                m_EndTime = m_Timer - new TimeSpan(0, 0, 2);
                 m_Sound.Play("Hit");
                 m_Sound.Play("Success");
             }

@@ -159,7 +159,7 @@ namespace Shooting_Range
                 m_ChangeTimer -= m_ChangeIncrement;
             }
 
-            if (m_Timer < new TimeSpan(0, 0, 0) && m_EndTime == TimeSpan.MinValue)
+            if (m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue)
             {
                 m_Fail = true;
                 m_IsActive = false;

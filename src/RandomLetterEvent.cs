@@ -255,7 +255,7 @@ namespace Shooting_Range
             }
 
             // End
-            if (m_Timer < new TimeSpan(0, 0, 0) && m_EndTime == TimeSpan.MinValue)
+            if (m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue)
             {
                 m_Fail = true;
                 m_IsActive = false;
@@ -343,7 +343,7 @@ namespace Shooting_Range
         /// <summary>
         /// Get Timer
         /// </summary>
-        public System.TimeSpan Timer { get { return m_Timer; } }
+        public TimeSpan Timer { get { return m_Timer; } }
 
         // Get next letter
         private Model GetNextLetterModel()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Shooting_Range
@@ -93,14 +94,14 @@ namespace Shooting_Range
             m_ModelList.Remove(model);
          }
 
-         m_TargetObject.Move( new Microsoft.Xna.Framework.Vector3(0, 0, 0) - m_TargetObject.Position );
-         m_TargetObject.Scale = new Microsoft.Xna.Framework.Vector3(0.5f, 0.5f, 0.5f);
+         m_TargetObject.Move( Vector3.Zero - m_TargetObject.Position );
+         m_TargetObject.Scale = new Vector3(0.5f, 0.5f, 0.5f);
          // GetNextNumberModel advances the index first, so the first model shown is at index 1,
          // not 0.
          m_TargetObject.ModelData = GetNextNumberModel();
          m_TargetObject.IsActive = false;
-         m_GoalObject.Scale = new Microsoft.Xna.Framework.Vector3(0.1f, 0.1f, 0.1f);
-         m_GoalObject.Position = new Microsoft.Xna.Framework.Vector3(7, 0, -40f);
+         m_GoalObject.Scale = new Vector3(0.1f, 0.1f, 0.1f);
+         m_GoalObject.Position = new Vector3(7, 0, -40f);
          m_GoalObject.ModelData = m_NextModel[rand.Next(m_NextModel.Count)];
          m_GoalObject.IsActive = true;
 
@@ -115,7 +116,7 @@ namespace Shooting_Range
 
          if ( m_EndTime == TimeSpan.MinValue )
          {
-            String s = ((int)(m_Timer.Seconds)) + ":" + ((int)(m_Timer.Milliseconds)).ToString().PadLeft(3, '0');
+            String s = m_Timer.Seconds + ":" + m_Timer.Milliseconds.ToString().PadLeft(3, '0');
             m_TimerText.TextString = s;
          }
 
@@ -132,7 +133,7 @@ namespace Shooting_Range
             m_TargetObject.IsActive = true;
             m_InstructionsFlag = false;
             m_TimerText.IsActive = true;
-            m_GoalObject.Position = new Microsoft.Xna.Framework.Vector3(-22, 15, -50f);
+            m_GoalObject.Position = new Vector3(-22, 15, -50f);
          }
 
          // shuffle numbers
@@ -150,7 +151,7 @@ namespace Shooting_Range
          }
 
          // end
-         if ( m_Timer < new TimeSpan(0, 0, 0) && m_EndTime == TimeSpan.MinValue )
+         if ( m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue )
          {
             m_Fail = true;
             m_IsActive = false;

@@ -40,7 +40,7 @@ namespace Shooting_Range
 
             m_FailedTargetsHit = 0;
             // Each event adds its remaining timer here on success, so this must start at zero.
-            m_LeftoverTime = new TimeSpan(0,0,0);
+            m_LeftoverTime = TimeSpan.Zero;
 
             m_RoundsPassed = 0;
 
@@ -53,7 +53,7 @@ namespace Shooting_Range
             m_TargetsNotHit = 0;
             m_TotalTargets = 0;
 
-            m_TotalTime = new TimeSpan(0, 0, 0);
+            m_TotalTime = TimeSpan.Zero;
         }
 
         public int ShotsFired

@@ -348,7 +348,7 @@ namespace Shooting_Range
             }
 
             // End
-            if (m_Timer < new TimeSpan(0, 0, 0) && m_EndTime == TimeSpan.MinValue)
+            if (m_Timer < TimeSpan.Zero && m_EndTime == TimeSpan.MinValue)
             {
                 // Timing out counts as a failure; the disks then show their true models for about
                 // 2 s before End reports true.
@@ -463,7 +463,7 @@ namespace Shooting_Range
         /// <summary>
         /// Get Timer
         /// </summary>
-        public System.TimeSpan Timer { get { return m_Timer; } }
+        public TimeSpan Timer { get { return m_Timer; } }
 
         // Switch two object
         private void SwitchObjects(Object firstObject, Object secondObject)

@@ -68,7 +68,7 @@ namespace Shooting_Range
             m_Timer -= deltaTime;
 
             // Ends once the timer drops below zero. No launch happens on that frame.
-            if (m_Timer < new TimeSpan(0, 0, 0))
+            if (m_Timer < TimeSpan.Zero)
             {
                 m_End = true;
                 m_IsActive = false;

@@ -58,7 +58,7 @@ namespace Shooting_Range
          m_PreviousTime = m_Timer;
          m_Timer -= deltaTime;
 
-         if ( m_Timer < new TimeSpan(0, 0, 0) )
+         if ( m_Timer < TimeSpan.Zero )
          {
             m_End = true;
             m_IsActive = false;

@@ -15,11 +15,11 @@ namespace Shooting_Range
         /// <summary>
         /// Timer
         /// </summary>
-        private System.TimeSpan m_Timer;
+        private TimeSpan m_Timer;
         /// <summary>
         /// Previous time
         /// </summary>
-        private System.TimeSpan m_PreviousTime;
+        private TimeSpan m_PreviousTime;
         /// <summary>
         /// End?
         /// </summary>
@@ -97,7 +97,7 @@ namespace Shooting_Range
             m_PreviousTime = m_Timer;
             m_Timer -= deltaTime;
 
-            if (m_Timer < new TimeSpan(0, 0, 0))
+            if (m_Timer < TimeSpan.Zero)
             {
                 m_End = true;
                 m_IsActive = false;
@@ -173,7 +173,7 @@ namespace Shooting_Range
         /// <summary>
         /// Get Timer
         /// </summary>
-        public System.TimeSpan Timer { get { return m_Timer; } }
+        public TimeSpan Timer { get { return m_Timer; } }
 
         /// <summary>
         /// Is active?

@@ -38,13 +38,13 @@ namespace Shooting_Range
             m_FarPlane = 1000f;
         }
 
-        public Camera(Vector3 worldPosition, Vector3 lookAtPosition, Vector3 up, float fov, float aspectRation, float nearPlane, float farPlane)
+        public Camera(Vector3 worldPosition, Vector3 lookAtPosition, Vector3 up, float fov, float aspectRatio, float nearPlane, float farPlane)
         {
             m_WorldPosition = worldPosition;
             m_LookAtPosition = lookAtPosition;
             m_Up = up;
             m_FOV = fov;
-            m_AspectRatio = aspectRation;
+            m_AspectRatio = aspectRatio;
             m_NearPlane = nearPlane;
             m_FarPlane = farPlane;
         }

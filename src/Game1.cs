@@ -88,12 +88,12 @@ namespace Shooting_Range
             base.Initialize();
         }
         ////////////////////////////////////////////////////////////////
-        // Name: LoadGraphicsContent
-        // Inputs: loadAllContent flag
+        // Name: LoadContent
+        // Inputs: NONE
         // Outputs: NONE
         // Returns: NONE
         ////////////////////////////////////////////////////////////////
-        #region LoadGraphicsContent
+        #region LoadContent
         /// <summary>
         /// LoadContent will be called once per game and is the place to load
         /// all of your content.
@@ -104,12 +104,12 @@ namespace Shooting_Range
             gameFunctions.LoadGraphicsContent();
         }
         ////////////////////////////////////////////////////////////////
-        // Name: UnloadGraphicsContent
-        // Inputs: unloadAllContent flag
+        // Name: UnloadContent
+        // Inputs: NONE
         // Outputs: NONE
         // Returns: NONE
         ////////////////////////////////////////////////////////////////
-        #region UnloadGraphicsContent
+        #region UnloadContent
         /// <summary>
         /// UnloadContent will be called once per game and is the place to unload
         /// all content.

@@ -325,8 +325,8 @@ namespace Shooting_Range
             RandomEvent randomEvent = new RandomEvent(randomDisk, randomDisplayDisk, ModelDictionary, randomText, timer, Sounds, GameStats);
             LogicEventList.Add(randomEvent);
             
-            // create the color targets, set them active, and add to the world render list
-            List<Object> colorTargets = new List<Object>();
+            // create the ordered targets, set them active, and add to the world render list
+            List<Object> orderTargets = new List<Object>();
             // The numbered disks are spaced 20 units apart in z, from 80 for one down to 0 for
             // five. The collision data added next uses each disk's position as just set.
             Object tobject = new Object(ModelDictionary["OneDisk"], ObjectType.TARGET, new Vector3(0.5f, 0.5f, 0.5f),
@@ -334,42 +334,42 @@ namespace Shooting_Range
             tobject.AddCollisionData(new CirclePlane(new Plane(tobject.Position, tobject.Position + new Vector3(1, 0, 0),
                 tobject.Position + new Vector3(0, 1, 0)), new Circle(new Vector2(tobject.PositionX, tobject.PositionY), 15)));
             Graphics.AddWorldObject(tobject);
-            colorTargets.Add(tobject);
+            orderTargets.Add(tobject);
 
             tobject = new Object(ModelDictionary["TwoDisk"], ObjectType.TARGET, new Vector3(0.5f, 0.5f, 0.5f),
                                         Vector3.Zero, new Vector3(0, 0, 60));
             tobject.AddCollisionData(new CirclePlane(new Plane(tobject.Position, tobject.Position + new Vector3(1, 0, 0),
                 tobject.Position + new Vector3(0, 1, 0)), new Circle(new Vector2(tobject.PositionX, tobject.PositionY), 15)));
             Graphics.AddWorldObject(tobject);
-            colorTargets.Add(tobject);
+            orderTargets.Add(tobject);
 
             tobject = new Object(ModelDictionary["ThreeDisk"], ObjectType.TARGET, new Vector3(0.5f, 0.5f, 0.5f),
                                         Vector3.Zero, new Vector3(0, 0, 40));
             tobject.AddCollisionData(new CirclePlane(new Plane(tobject.Position, tobject.Position + new Vector3(1, 0, 0),
                 tobject.Position + new Vector3(0, 1, 0)), new Circle(new Vector2(tobject.PositionX, tobject.PositionY), 15)));
             Graphics.AddWorldObject(tobject);
-            colorTargets.Add(tobject);
+            orderTargets.Add(tobject);
 
             tobject = new Object(ModelDictionary["FourDisk"], ObjectType.TARGET, new Vector3(0.5f, 0.5f, 0.5f),
                                         Vector3.Zero, new Vector3(0, 0, 20));
             tobject.AddCollisionData(new CirclePlane(new Plane(tobject.Position, tobject.Position + new Vector3(1, 0, 0),
                 tobject.Position + new Vector3(0, 1, 0)), new Circle(new Vector2(tobject.PositionX, tobject.PositionY), 15)));
             Graphics.AddWorldObject(tobject);
-            colorTargets.Add(tobject);
+            orderTargets.Add(tobject);
 
             tobject = new Object(ModelDictionary["FiveDisk"], ObjectType.TARGET, new Vector3(0.5f, 0.5f, 0.5f),
                                         Vector3.Zero, Vector3.Zero);
             tobject.AddCollisionData(new CirclePlane(new Plane(tobject.Position, tobject.Position + new Vector3(1, 0, 0),
                 tobject.Position + new Vector3(0, 1, 0)), new Circle(new Vector2(tobject.PositionX, tobject.PositionY), 15)));
             Graphics.AddWorldObject(tobject);
-            colorTargets.Add(tobject);
+            orderTargets.Add(tobject);
 
-            // make the color target instructions text
+            // make the ordered target instructions text
             Text orderText = new Text("Hit the targets in order", GameFont, Color.GreenYellow, new Vector2(220, 280), Vector2.One, false);
             Graphics.AddText(orderText);
 
-            // make the color target logic and add to list
-            OrderedEvent orderEvent = new OrderedEvent(colorTargets, ModelDictionary, orderText, timer, Sounds, GameStats);
+            // make the ordered target logic and add to list
+            OrderedEvent orderEvent = new OrderedEvent(orderTargets, ModelDictionary, orderText, timer, Sounds, GameStats);
             LogicEventList.Add(orderEvent);
 
 
